@@ -194,7 +194,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || !(engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !(engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
@@ -217,7 +217,7 @@ namespace UnityEngine
                     copy.SetValue(CopyValue(a.GetValue(i), map), i);
                 return copy;
             }
-            if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && !(value is string))
+            if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && !(value is System.Collections.IEnumerable))
             {
                 object copy = Activator.CreateInstance(value.GetType(), true);
                 CopyFields(value, copy, value.GetType(), map);
@@ -288,6 +288,14 @@ namespace UnityEngine
                 s_Destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
         }
 
+        static void Hierarchy(GameObject go, List<GameObject> list)
+        {
+            list.Add(go);
+            foreach (Transform child in go.transform)
+                Hierarchy(child.gameObject, list);
+        }
+
+        // every behaviour hears OnDisable while the whole object is still there, then it goes
         static void DestroyNow(Object obj)
         {
             if (obj.m_Destroyed)
@@ -296,22 +304,36 @@ namespace UnityEngine
             Component comp = obj as Component;
             if (go != null)
             {
-                foreach (Transform child in go.transform)
-                    DestroyNow(child.gameObject);
-                foreach (Component c in go.m_Components.ToArray())
-                    DestroyNow(c);
+                List<GameObject> all = new List<GameObject>();
+                Hierarchy(go, all);
+                foreach (GameObject g in all)
+                    if (g.activeInHierarchy)
+                        foreach (Component c in g.m_Components.ToArray())
+                            Disable(c);
+                foreach (GameObject g in all)
+                {
+                    foreach (Component c in g.m_Components)
+                        c.m_Destroyed = true;
+                    g.m_Destroyed = true;
+                    s_Objects.Remove(g);
+                }
                 if (go.transform.m_Parent != null)
                     go.transform.m_Parent.m_Children.Remove(go.transform);
-                s_Objects.Remove(go);
             }
             else if (comp != null)
             {
-                Behaviour b = comp as Behaviour;
-                if (b != null && b.m_Awoken && b.enabled && comp.gameObject.activeInHierarchy)
-                    Call(b, "OnDisable");
+                if (comp.gameObject.activeInHierarchy)
+                    Disable(comp);
                 comp.gameObject.m_Components.Remove(comp);
             }
             obj.m_Destroyed = true;
+        }
+
+        static void Disable(Component c)
+        {
+            Behaviour b = c as Behaviour;
+            if (b != null && b.m_Awoken && b.enabled && !c.m_Destroyed)
+                Call(b, "OnDisable");
         }
 
         internal static void RequestLoad(string name)
