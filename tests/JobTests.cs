@@ -380,8 +380,15 @@ namespace Tests
                 f.gameObject.AddComponent<GUITexture>();
                 f.m_FadeInMessage = "pausegame";
             });
+            GUIRollOnOffScript roll = Game.Make<GUIRollOnOffScript>("Roll", r =>
+            {
+                r.transform.position = new Vector3(0.5f, 0.5f, 0);
+                r.m_StartPosition = new Vector3(0.5f, -1, 0);
+                r.m_RollOnMessage = "pausegame";
+            });
             GUIRiseScript rise = Game.Make<GUIRiseScript>("Rise");
             Host.Step();
+            Assert.Equal(-1f, roll.transform.position.y);
             Messenger.Broadcast("hidebanner");
             Assert.False(banner.guiTexture.enabled);
             Messenger.Broadcast("showbanner");
@@ -391,6 +398,7 @@ namespace Tests
             Host.RunSeconds(2);
             Assert.InRange(fade.guiTexture.color.a, 0.45f, 0.5f);
             Assert.InRange(rise.transform.position.y, 1.9f, 2.1f);
+            Assert.True(roll.transform.position.y > 0);
 
             Program.Click("PlayButton");
             Program.WaitForScene(Scenes.LevelSelect);
