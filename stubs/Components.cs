@@ -9,8 +9,7 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8
     }
 
     public class Rigidbody : Component
@@ -58,8 +57,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-
-        public Rigidbody attachedRigidbody { get { return rigidbody; } }
     }
 
     public class SphereCollider : Collider
@@ -76,7 +73,7 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point, normal;
+        public Vector3 point;
     }
 
     public class Collision
@@ -86,15 +83,11 @@ namespace UnityEngine
         public ContactPoint[] contacts;
 
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Rigidbody rigidbody { get { return collider.rigidbody; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
 
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
@@ -106,7 +99,6 @@ namespace UnityEngine
         public int value;
 
         public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
-        public static implicit operator int(LayerMask mask) { return mask.value; }
 
         // each name gets its own index, given on first use
         public static int NameToLayer(string layerName)
@@ -163,7 +155,7 @@ namespace UnityEngine
                 if (t < best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = s, distance = t, point = origin + direction * t };
+                    hitInfo = new RaycastHit { collider = s };
                 }
             }
             return hitInfo.collider != null;

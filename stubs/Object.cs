@@ -64,14 +64,12 @@ namespace UnityEngine
                 Host.Register(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)m_Components[0]; } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
-        public bool activeSelf { get { return m_Active; } }
         public bool activeInHierarchy
         {
             get { return m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -198,7 +196,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-        public int childCount { get { return m_Children.Count; } }
 
         public Vector3 lossyScale
         {
