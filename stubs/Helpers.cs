@@ -93,7 +93,6 @@ public static class EncryptedPlayerPrefs
 public class PackedSprite : MonoBehaviour
 {
     public string m_PlayingAnim;
-    public int m_AnimStarts;
 
     // starts the animation unless it already plays
     public void DoAnim(string anim)
@@ -105,7 +104,6 @@ public class PackedSprite : MonoBehaviour
     public void PlayAnim(string anim)
     {
         m_PlayingAnim = anim;
-        m_AnimStarts++;
     }
 
     public void StopAnim() { m_PlayingAnim = null; }
