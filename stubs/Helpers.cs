@@ -106,5 +106,5 @@ public class PackedSprite : MonoBehaviour
         m_PlayingAnim = anim;
     }
 
-    public void StopAnim() { m_PlayingAnim = null; }
+    public void StopAnim() { m_PlayingAnim = ""; }
 }
