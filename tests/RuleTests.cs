@@ -351,11 +351,56 @@ namespace Tests
             Assert.Equal("Fall", sprite.m_PlayingAnim);
             ball.rigidbody.velocity = Vector3.zero;
             Host.Step();
-            Assert.Null(sprite.m_PlayingAnim);
+            Assert.Empty(sprite.m_PlayingAnim);
             ball.rigidbody.velocity = new Vector3(0, -10, 0);
             Host.Step();
             Assert.Single(sfx.m_OneShots, c => c.name == "DogWhee");
             Assert.Single(sfx.m_OneShots, c => c.name == "DogPant");
+        }
+        [Fact]
+        public void FlagsRingsAndTheWheelFollowThePegLightCount()
+        {
+            MatchBallScript ball = Game.Level1Ball();
+            FlagScript flag = Game.Make<FlagScript>("Flag", f => f.m_PegIndex = 1);
+            LightRingScript ring = Game.Make<LightRingScript>("Ring", r => r.gameObject.AddComponent<PackedSprite>());
+            FerrisWheelScript wheel = Game.Make<FerrisWheelScript>("Wheel", w => w.gameObject.AddComponent<PackedSprite>());
+            ring.m_PegIndex = 1;
+            Host.Step(5);
+            Assert.Equal(10f, flag.transform.position.y);
+            Assert.Empty(ring.GetComponent<PackedSprite>().m_PlayingAnim);
+
+            Host.Collide(ball.collider, Game.Obj("PegLight").collider);
+            Host.Step(5);
+            Assert.True(flag.transform.position.y < 10);
+            Assert.Equal("On", ring.GetComponent<PackedSprite>().m_PlayingAnim);
+            Assert.Empty(wheel.GetComponent<PackedSprite>().m_PlayingAnim);
+            PlayerPrefs.SetInt("DogPile_Pref_PegLights", 3);
+            Host.Step();
+            Assert.Equal("FerrisSpin", wheel.GetComponent<PackedSprite>().m_PlayingAnim);
+        }
+
+        [Fact]
+        public void AnAsteroidExplodesOnlyWhenAMatchingBallHitsItAfterItsGrace()
+        {
+            MatchBallScript ball = Game.Level1Ball();
+            ball.Launch(ball.transform.position + new Vector3(0, -5, 0));
+            GameObject debris = Host.Prefab("Debris");
+            debris.AddComponent<Rigidbody>();
+            OnCollideExplode rock = Game.Make<OnCollideExplode>("Asteroid", r => r.m_ExplosionPrefabList = new[] { debris.transform });
+            rock.transform.position = new Vector3(-5, 0, 0);
+            rock.gameObject.AddComponent<SphereCollider>();
+            Host.Collide(ball.collider, rock.collider);
+            Host.RunSeconds(2);
+            Host.Collide(Game.Obj("Peg").collider, rock.collider);
+            Host.Collide(Game.Obj("Pile1").collider, rock.collider);
+            Host.Step();
+            Assert.NotNull(Game.Obj("Asteroid"));
+            Assert.Null(Game.Obj("Debris(Clone)"));
+
+            Host.Collide(ball.collider, rock.collider);
+            Host.Step();
+            Assert.Null(Game.Obj("Asteroid"));
+            Assert.NotEqual(Vector3.zero, Game.Obj("Debris(Clone)").rigidbody.velocity);
         }
     }
 }
