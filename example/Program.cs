@@ -32,8 +32,8 @@ namespace Example
 
         static string Tex(GameObject go) { return go.guiTexture.texture == null ? "none" : go.guiTexture.texture.name; }
         static string Lock(string button) { return Host.Find(button).transform.GetChild(1).guiTexture.enabled ? "locked" : "open"; }
-        static int Bones() { return EncryptedPlayerPrefs.GetInt("DogPile_Pref_BoneTotal"); }
-        static int Score() { return GameObject.FindWithTag("Score").GetComponent<ScoreScript>().GetTotalScore(); }
+        public static int Bones() { return EncryptedPlayerPrefs.GetInt("DogPile_Pref_BoneTotal"); }
+        public static int Score() { return GameObject.FindWithTag("Score").GetComponent<ScoreScript>().GetTotalScore(); }
         static AudioSource Music() { return GameObject.FindWithTag("MusicManager").audio; }
         static string Playing() { return Music().isPlaying ? Music().clip.name : "nothing"; }
 

@@ -41,8 +41,8 @@ namespace Example
 
             Host.RegisterScene(Menu, BuildMenu);
             Host.RegisterScene(LevelSelect, BuildLevelSelect);
-            Host.RegisterScene(Level1, () => BuildLevel(new[] { 1, 1 }, 60));
-            Host.RegisterScene(Level2, () => BuildLevel(new[] { 2, 1 }, 20));
+            Host.RegisterScene(Level1, () => BuildLevel(new[] { 1, 1 }));
+            Host.RegisterScene(Level2, () => BuildLevel(new[] { 2, 1 }));
             Host.RegisterScene(Hud, BuildHud);
             Host.RegisterScene(Summary, BuildSummary);
             Host.RegisterScene(Store, BuildStore);
@@ -247,7 +247,7 @@ namespace Example
         }
 
         // a level: camera, spawner, a pile of dogs of the given colours in a row, pegs and a bone
-        static void BuildLevel(int[] pile, float timerSeconds)
+        static void BuildLevel(int[] pile)
         {
             GameManager(true);
             GameObject cam = new GameObject("Camera");
@@ -273,10 +273,7 @@ namespace Example
             GameObject bone = Peg("Bone", "Bone", new Vector3(-1, 4, 0));
             bone.collider.isTrigger = true;
             bone.AddComponent<BonePickupScript>().m_BoneIndex = 0;
-            s_TimerSeconds = timerSeconds;
         }
-
-        static float s_TimerSeconds = 60;
 
         static GameObject Peg(string name, string tag, Vector3 position)
         {
@@ -296,7 +293,8 @@ namespace Example
 
             GameObject timer = Gui("Timer", 0.1f, 0.9f, 0.1f, 0.1f, "Clock");
             timer.AddComponent<PackedSprite>();
-            timer.AddComponent<TimerScript>().m_Seconds = s_TimerSeconds;
+            // the second level gives less time
+            timer.AddComponent<TimerScript>().m_Seconds = Application.loadedLevelName == Level2 ? 20 : 60;
             Child(timer, "Hand", "TimerHand");
 
             Gui("PauseButton", 0.9f, 0.9f, 0.1f, 0.1f, "Pause").AddComponent<PauseButtonScript>().m_HardwareBackButton = true;

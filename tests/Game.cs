@@ -19,8 +19,6 @@ namespace Tests
         public static GameObject Obj(string name) { return Host.Find(name); }
         public static T Get<T>(string name) where T : Component { return Host.Find(name).GetComponent<T>(); }
         public static T Global<T>(string tag) where T : Component { return GameObject.FindWithTag(tag).GetComponent<T>(); }
-        public static int Score() { return Global<ScoreScript>("Score").GetTotalScore(); }
-        public static int Bones() { return EncryptedPlayerPrefs.GetInt("DogPile_Pref_BoneTotal"); }
 
         // a level from its start to the spawned ball
         public static MatchBallScript Level1Ball()

@@ -96,7 +96,7 @@ namespace Tests
             Host.RunSeconds(4);
             Assert.Equal(new[] { true }, ends);
             Assert.Equal(1, PlayerPrefs.GetInt(Scenes.Level1));
-            Assert.Equal(Game.Score(), PlayerPrefs.GetInt("DogPile_Pref_TotalScore"));
+            Assert.Equal(Program.Score(), PlayerPrefs.GetInt("DogPile_Pref_TotalScore"));
             Assert.NotNull(Game.Obj("NextButton"));
             Assert.False(Game.Obj("PauseButton").guiTexture.enabled);
         }
@@ -143,7 +143,7 @@ namespace Tests
             Assert.Equal(new[] { ball.gameObject }, matched);
             Assert.Equal("+3000", Game.Get<GUIText>("Points(Clone)").text);
             // the match is broadcast once on its own and once with the points text
-            Assert.Equal(6000, Game.Score());
+            Assert.Equal(6000, Program.Score());
             Assert.True(Game.Obj("Pile1").collider.isTrigger);
             Assert.True(Game.Obj("Pile2").collider.isTrigger);
             Assert.True(ball.collider.isTrigger);
@@ -156,7 +156,7 @@ namespace Tests
         public void BuyingAnItemGoesThroughTheConfirmSceneAndShowsOnBalls()
         {
             Game.Start(Scenes.Store);
-            Assert.Equal(250, Game.Bones());
+            Assert.Equal(250, Program.Bones());
             Assert.Equal("ItemLocked", Game.Obj(Scenes.DogPack2).guiTexture.texture.name);
             Assert.Equal("100", Game.Obj(Scenes.DogPack2).transform.GetChild(0).GetComponent<GUIText>().text);
             Assert.Equal("ItemActivated", Game.Obj(Scenes.DogPack1).guiTexture.texture.name);
@@ -166,7 +166,7 @@ namespace Tests
             Program.WaitForScene(Scenes.StoreConfirm);
             Program.Click("OkButton");
             Program.WaitForScene(Scenes.Store);
-            Assert.Equal(150, Game.Bones());
+            Assert.Equal(150, Program.Bones());
             Assert.Equal((int)StoreManagerScript.StoreItemEnum.Activated, EncryptedPlayerPrefs.GetInt(Scenes.DogPack2));
             Assert.Equal((int)StoreManagerScript.StoreItemEnum.Available, EncryptedPlayerPrefs.GetInt(Scenes.DogPack1));
             Assert.Equal("ItemActivated", Game.Obj(Scenes.DogPack2).guiTexture.texture.name);
@@ -188,10 +188,10 @@ namespace Tests
             Game.Start(Scenes.Level1);
             GameObject bone = Game.Obj("Bone");
             Host.Trigger(bone.collider, Game.Obj("Peg").collider);
-            Assert.Equal(250, Game.Bones());
+            Assert.Equal(250, Program.Bones());
             Host.Trigger(bone.collider, Game.Obj("Pile1").collider);
             Host.Step();
-            Assert.Equal(251, Game.Bones());
+            Assert.Equal(251, Program.Bones());
             Assert.Equal(1, PlayerPrefs.GetInt(Scenes.Level1 + "DogPile_Pref_BonePickups0"));
             Assert.Null(Game.Obj("Bone"));
 

@@ -148,14 +148,14 @@ namespace Tests
             Host.Step();
             Host.Collide(ball.collider, pile1);
             Assert.False(pile1.isTrigger);
-            Assert.Equal(0, Game.Score());
+            Assert.Equal(0, Program.Score());
 
             Object.Destroy(blocker.gameObject);
             Host.Step();
             Host.Collide(ball.collider, pile1);
             Assert.True(pile1.isTrigger);
             Assert.True(Game.Obj("Pile2").collider.isTrigger);
-            Assert.Equal(6000, Game.Score());
+            Assert.Equal(6000, Program.Score());
         }
 
         [Fact]
@@ -166,19 +166,19 @@ namespace Tests
             ball.transform.position = new Vector3(-2, 2, 0);
             Collider light = Game.Obj("PegLight").collider;
             Host.Collide(ball.collider, light);
-            Assert.Equal(250, Game.Score());
+            Assert.Equal(250, Program.Score());
             Host.Collide(ball.collider, light);
-            Assert.Equal(250, Game.Score());
+            Assert.Equal(250, Program.Score());
             Host.RunSeconds(1);
             Host.Collide(ball.collider, light);
-            Assert.Equal(350, Game.Score());
+            Assert.Equal(350, Program.Score());
             Assert.Equal(1, PlayerPrefs.GetInt("DogPile_Pref_PegLights"));
 
             Host.RunSeconds(2);
             PlayerPrefs.SetInt("DogPile_Pref_PegLights", 3);
             GameObject large = Game.Obj("PegLarge");
             Host.Collide(ball.collider, large.collider);
-            Assert.Equal(1850, Game.Score());
+            Assert.Equal(1850, Program.Score());
             Assert.Equal("+1500", Game.Get<GUIText>("Points(Clone)").text);
             Host.Step(5);
             Assert.NotEqual(0f, large.transform.rotation.eulerAngles.z);
@@ -212,7 +212,7 @@ namespace Tests
             Program.Click("CancelButton");
             Program.WaitForScene(Scenes.Store);
             Assert.Equal(StoreManagerScript.StoreItemEnum.Locked, State(Scenes.Sunglasses11));
-            Assert.Equal(60, Game.Bones());
+            Assert.Equal(60, Program.Bones());
 
             // switching an owned item on, then buying another: one item a type stays active
             Program.Click(Scenes.Sunglasses10);
@@ -226,7 +226,7 @@ namespace Tests
             Program.WaitForScene(Scenes.Store);
             Assert.Equal(StoreManagerScript.StoreItemEnum.Activated, State(Scenes.Sunglasses11));
             Assert.Equal(StoreManagerScript.StoreItemEnum.Available, State(Scenes.Sunglasses10));
-            Assert.Equal(10, Game.Bones());
+            Assert.Equal(10, Program.Bones());
         }
 
         [Fact]
