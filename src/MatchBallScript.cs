@@ -324,9 +324,8 @@ public class MatchBallScript : MonoBehaviour
 		// If we touched the correct number, give another point and destroy us (We don't come down directly)
 		if(scoreCount >= 2)
 		{
-			// Calc points, then broadcast the new change
+			// Calc points; the points block below broadcasts them
 			score = m_MatchScore * scoreCount;
-			Messenger<int>.Broadcast("score", score);
 			Messenger.Broadcast("matchsound");
 			
 			// Play the effect at our position first

@@ -142,8 +142,8 @@ namespace Tests
             Host.Collide(ball.collider, Game.Obj("Pile1").collider);
             Assert.Equal(new[] { ball.gameObject }, matched);
             Assert.Equal("+3000", Game.Get<GUIText>("Points(Clone)").text);
-            // the match is broadcast once on its own and once with the points text
-            Assert.Equal(6000, Program.Score());
+            // the match is scored once, as its points text shows
+            Assert.Equal(3000, Program.Score());
             Assert.True(Game.Obj("Pile1").collider.isTrigger);
             Assert.True(Game.Obj("Pile2").collider.isTrigger);
             Assert.True(ball.collider.isTrigger);

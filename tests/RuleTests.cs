@@ -155,7 +155,7 @@ namespace Tests
             Host.Collide(ball.collider, pile1);
             Assert.True(pile1.isTrigger);
             Assert.True(Game.Obj("Pile2").collider.isTrigger);
-            Assert.Equal(6000, Program.Score());
+            Assert.Equal(3000, Program.Score());
         }
 
         [Fact]
