@@ -213,9 +213,9 @@ public class GameManagerScript : MonoBehaviour
     {
         // turn off pause mode (technically we can't be paused here but just in case)
         m_IsPaused = false;
-        // Resetting to 1 here is corrected for playable levels by Awake on the new scene's
-        // manager, which sets the game speed.
-        Time.timeScale = 1;
+        // This also reaches the new scene's manager after its Awake, so it restores the speed
+        // that Awake chose for the scene.
+        Time.timeScale = m_CurrentTimeScale;
     }
     
     // this event fires when we either put the app into the background, or pull it back from the background

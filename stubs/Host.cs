@@ -73,11 +73,11 @@ namespace UnityEngine
 
         public static GameObject Find(string name) { return LiveObjects().Find(go => go.name == name); }
 
-        // loads a scene at once, as the engine does with the first one
+        // loads a scene at once; the first one, as the engine starts it, sends no OnLevelWasLoaded
         public static void LoadScene(string name)
         {
             Application.isLoadingLevel = true;
-            Load(name);
+            Load(name, Application.loadedLevelName != "");
         }
 
         internal static void Register(GameObject go)
@@ -368,8 +368,8 @@ namespace UnityEngine
             return index;
         }
 
-        // objects not kept are destroyed, the new scene wakes, then the kept objects hear of it
-        static void Load(string name)
+        // objects not kept are destroyed, the new scene wakes, then every live object hears of it
+        static void Load(string name, bool announce)
         {
             if (s_Scenes.FindIndex(s => s.Key == name) < 0)
             {
@@ -382,8 +382,8 @@ namespace UnityEngine
                     DestroyNow(go);
             Application.loadedLevelName = name;
             Application.loadedLevel = Build(name);
-            foreach (GameObject go in LiveObjects())
-                if (go.transform.root.gameObject.m_Kept)
+            if (announce)
+                foreach (GameObject go in LiveObjects())
                     Send(go, "OnLevelWasLoaded", Application.loadedLevel, true);
             Application.isLoadingLevel = false;
         }
@@ -433,7 +433,7 @@ namespace UnityEngine
             {
                 string name = s_PendingLoad;
                 s_PendingLoad = null;
-                Load(name);
+                Load(name, true);
             }
             float dt = FrameTime * Time.timeScale;
             Time.deltaTime = dt;

@@ -262,7 +262,11 @@ namespace Tests
         [Fact]
         public void PauseButtonAndBackgroundPauseTheRound()
         {
-            Game.Start(Scenes.Level1);
+            // a level entered through the loading screen, as a player enters it
+            Game.Start(Scenes.LevelSelect);
+            Program.Click("Level1Button");
+            Program.WaitForScene(Scenes.Level1);
+            Assert.Equal(1.3f, Time.timeScale);
             int paused = 0, unpaused = 0;
             Messenger.AddListener("pausegame", () => paused++);
             Messenger.AddListener("unpausegame", () => unpaused++);
