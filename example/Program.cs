@@ -83,10 +83,13 @@ namespace Example
                 + ", alpha " + loadBackground.guiTexture.color.a);
             while (!Application.isLoadingLevel)
                 Host.Step();
-            Say("  load started at " + Time.time.ToString("F2") + " s game time, time scale " + Time.timeScale);
+            Say("  load started at " + Time.time.ToString("F2") + " s game time, time scale " + Time.timeScale
+                + ", alpha " + loadBackground.guiTexture.color.a);
             WaitForScene(Scenes.LevelSelect);
-            Say("  now in " + Application.loadedLevelName + ", loading screen shown: " + loadBackground.guiTexture.enabled
+            Say("  now in " + Application.loadedLevelName + ", loading screen alpha " + loadBackground.guiTexture.color.a
                 + ", time scale " + Time.timeScale + ", last level select pref " + PlayerPrefs.GetString("DogPile_Pref_LastLevelSelect"));
+            Host.Step(4);
+            Say("  faded out: loading screen shown " + loadBackground.guiTexture.enabled);
             Say("  level 1 " + Lock("Level1Button") + ", level 2 " + Lock("Level2Button") + ", level 1 bones texture "
                 + Tex(Host.Find("Level1Button").transform.GetChild(0).gameObject));
             Click("Level2Button");

@@ -60,8 +60,7 @@ public class LoadManagerScript : MonoBehaviour
     /// </summary>
     private float m_DesiredFadeAlpha;
     /// <summary>
-    /// Applied per frame, not per second, and not scaled by time. Any rate of 1 or more jumps
-    /// straight to the target in a single frame.
+    /// Applied per second of scaled time, so the fade stands still while the time scale is 0.
     /// </summary>
     public float m_FadeRate = 15.0f;
 
@@ -128,8 +127,7 @@ public class LoadManagerScript : MonoBehaviour
         {
             // set initial fade up values
             m_CurrentFadeAlpha = 0;
-            // Every child restarts from fully transparent. Because m_FadeRate is applied in a
-            // single step, it can reach full opacity on the next frame.
+            // Every child restarts from fully transparent and fades in at m_FadeRate per second.
             UpdateAlpha(_guiItem, m_CurrentFadeAlpha);
 
             // if this is the load background, turn it on, and set the load texture
@@ -291,7 +289,7 @@ public class LoadManagerScript : MonoBehaviour
         }
         
         // calculate the current and desired fade alpha of the gui textures
-        m_CurrentFadeAlpha = Mathf.MoveTowards(m_CurrentFadeAlpha, m_DesiredFadeAlpha, m_FadeRate);
+        m_CurrentFadeAlpha = Mathf.MoveTowards(m_CurrentFadeAlpha, m_DesiredFadeAlpha, m_FadeRate * Time.deltaTime);
         
         // loop through item children
         foreach (Transform _guiItem in transform)

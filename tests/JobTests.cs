@@ -41,7 +41,11 @@ namespace Tests
             Program.Click("PlayButton");
             GameObject background = GameObject.FindWithTag("LoadBackground");
             Assert.True(background.guiTexture.enabled);
-            Assert.Equal(1f, background.guiTexture.color.a);
+            // the fade climbs at its rate per second, and is full before the load starts
+            float alpha = background.guiTexture.color.a;
+            Assert.InRange(alpha, 0.01f, 0.99f);
+            Host.Step();
+            Assert.True(background.guiTexture.color.a > alpha);
             // both prefixes match the level select; the last one wins
             Assert.Equal("LoadScreenMenu", background.guiTexture.texture.name);
             Assert.False(GameObject.FindWithTag("LoadTutorial").guiTexture.enabled);
@@ -51,10 +55,14 @@ namespace Tests
             Assert.False(Application.isLoadingLevel);
             while (!Application.isLoadingLevel)
                 Host.Step();
+            Assert.Equal(1f, background.guiTexture.color.a);
             Assert.Equal(0f, Time.timeScale);
             Program.WaitForScene(Scenes.LevelSelect);
-            Assert.False(background.guiTexture.enabled);
             Assert.Equal(Scenes.LevelSelect, Application.loadedLevelName);
+            // then it fades out over a few frames at the new scene's time scale
+            Assert.InRange(background.guiTexture.color.a, 0.01f, 0.99f);
+            Host.Step(4);
+            Assert.False(background.guiTexture.enabled);
         }
 
         [Fact]
