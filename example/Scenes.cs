@@ -47,7 +47,7 @@ namespace Example
             Host.RegisterScene(Summary, BuildSummary);
             Host.RegisterScene(Store, BuildStore);
             Host.RegisterScene(StoreConfirm, BuildStoreConfirm);
-            Host.RegisterScene(Cinema, () => GameManager(false));
+            Host.RegisterScene(Cinema, BuildCinema);
         }
 
         // ---- helpers --------------------------------------------------------------------------
@@ -110,7 +110,7 @@ namespace Example
                 m_StageName = "Park",
                 m_LevelProgressionList = new[] {
                     new LoadManagerScript.LevelProgressionInfo { m_LevelName = Level1, m_NextLevelName = Level2 },
-                    new LoadManagerScript.LevelProgressionInfo { m_LevelName = Level2, m_NextLevelName = "" } } } };
+                    new LoadManagerScript.LevelProgressionInfo { m_LevelName = Level2, m_NextLevelName = Cinema } } } };
             load.m_LoadTextureList = new[] {
                 new LoadManagerScript.LoadTextureInfo { m_LoadedLevelPrefix = "_Level", m_LoadTexture = new Texture("LoadScreenPark") },
                 new LoadManagerScript.LoadTextureInfo { m_LoadedLevelPrefix = "DogPile_Menu", m_LoadTexture = new Texture("LoadScreenMenu") } };
@@ -305,6 +305,13 @@ namespace Example
             LevelButton("NextButton", "NextLevel", 0.7f, 0.3f);
             LevelButton("RetryButton", "Retry", 0.5f, 0.3f);
             LevelButton("LevelSelectButton", "LevelSelect", 0.3f, 0.3f);
+        }
+
+        // the cinema that the last level leads into, with a way back to the main menu
+        static void BuildCinema()
+        {
+            GameManager(false);
+            LevelButton("MenuButton", Menu, 0.9f, 0.1f, true);
         }
 
         static void BuildStore()

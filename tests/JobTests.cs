@@ -90,6 +90,26 @@ namespace Tests
             Program.Click("Level2Button");
             Program.Click("Level2Button");
             Assert.Equal(new[] { Scenes.Level2 }, loads);
+
+            // the last level, won by matching each pile dog, leads Next into the cinema
+            Program.WaitForScene(Scenes.Level2);
+            foreach (string pile in new[] { "Pile2", "Pile1" })
+            {
+                Host.RunSeconds(3 / 1.3f);
+                MatchBallScript ball = Program.SpawnedBall();
+                Assert.Equal(Game.Obj(pile).tag, ball.tag);
+                ball.Launch(ball.transform.position + new Vector3(0, -5, 0));
+                ball.transform.position = Game.Obj(pile).transform.position + Vector3.up;
+                Host.Collide(ball.collider, Game.Obj(pile).collider);
+            }
+            Host.RunSeconds(3);
+            Assert.Equal(1, PlayerPrefs.GetInt(Scenes.Level2));
+            Program.Click("NextButton");
+            Program.WaitForScene(Scenes.Cinema);
+            Assert.Equal(Scenes.Cinema, Application.loadedLevelName);
+            Program.PressBack();
+            Program.WaitForScene(Scenes.Menu);
+            Assert.Equal(Scenes.Menu, Application.loadedLevelName);
         }
 
         [Fact]
