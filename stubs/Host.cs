@@ -73,11 +73,11 @@ namespace UnityEngine
 
         public static GameObject Find(string name) { return LiveObjects().Find(go => go.name == name); }
 
-        // loads a scene at once; the first one, as the engine starts it, sends no OnLevelWasLoaded
+        // loads a scene at once, as the engine does with the first one
         public static void LoadScene(string name)
         {
             Application.isLoadingLevel = true;
-            Load(name, Application.loadedLevelName != "");
+            Load(name);
         }
 
         internal static void Register(GameObject go)
@@ -368,9 +368,11 @@ namespace UnityEngine
             return index;
         }
 
-        // objects not kept are destroyed, the new scene wakes, then every live object hears of it
-        static void Load(string name, bool announce)
+        // objects not kept are destroyed, the new scene wakes, then every live object hears of it;
+        // the first scene, as the engine starts it, sends no OnLevelWasLoaded
+        static void Load(string name)
         {
+            bool announce = Application.loadedLevelName != "";
             if (s_Scenes.FindIndex(s => s.Key == name) < 0)
             {
                 Errors.Add(new ArgumentException("no scene named " + name));
@@ -433,7 +435,7 @@ namespace UnityEngine
             {
                 string name = s_PendingLoad;
                 s_PendingLoad = null;
-                Load(name, true);
+                Load(name);
             }
             float dt = FrameTime * Time.timeScale;
             Time.deltaTime = dt;
