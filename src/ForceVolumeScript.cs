@@ -12,7 +12,8 @@ public class ForceVolumeScript : MonoBehaviour
 	
 	void OnTriggerStay(Collider other)
 	{
-		Vector3 otherDir = other.rigidbody.velocity;
+		// A collider without a rigidbody counts as at rest
+		Vector3 otherDir = other.rigidbody ? other.rigidbody.velocity : Vector3.zero;
 		otherDir.Normalize();
 		
 		// Pushes only bodies already moving roughly along the volume's right. A body at rest

@@ -381,6 +381,14 @@ namespace Tests
             Assert.Equal(50f, pile.velocity.x, 3);
             Assert.Equal("Punch", glove.GetComponent<PackedSprite>().m_PlayingAnim);
 
+            // the force volume pushes a body moving along its right; a collider without one is no error
+            ForceVolumeScript force = Game.Make<ForceVolumeScript>("ForceVolume");
+            force.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            Host.Trigger(force.collider, Game.Obj("Peg").collider, "Stay");
+            Host.Trigger(force.collider, pile.collider, "Stay");
+            Host.Step();
+            Assert.True(pile.velocity.x > 50);
+
             // the black hole pulls, lets the ball be swiped, and destroys what comes close
             BlackHoleVolumeScript hole = Game.Make<BlackHoleVolumeScript>("BlackHole", b => b.m_DestroyClose = true);
             hole.transform.position = new Vector3(3, 3, 0);
