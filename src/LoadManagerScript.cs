@@ -105,6 +105,10 @@ public class LoadManagerScript : MonoBehaviour
         else if (m_LoadLevelName == "NextLevel")
             m_LoadLevelName = GetNextLevel(PlayerPrefs.GetString("DogPile_Pref_LastLevel"));
         
+        // with no level to load (a level that leads nowhere), no loading screen is shown
+        if (m_LoadLevelName == string.Empty)
+            return;
+        
         // loop through load textures
         Texture _finalTexture = null;
         // Every matching entry overwrites the earlier ones, so the last match in the list wins. If

@@ -63,6 +63,12 @@ namespace Tests
             Assert.InRange(background.guiTexture.color.a, 0.01f, 0.99f);
             Host.Step(4);
             Assert.False(background.guiTexture.enabled);
+
+            // the next level after one that leads nowhere leaves the screen uncovered
+            PlayerPrefs.SetString("DogPile_Pref_LastLevel", Scenes.Cinema);
+            Messenger<string>.Broadcast("loadlevel", "NextLevel");
+            Host.Step(4);
+            Assert.False(background.guiTexture.enabled);
         }
 
         [Fact]
