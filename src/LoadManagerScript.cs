@@ -172,8 +172,8 @@ public class LoadManagerScript : MonoBehaviour
                     // loop through the level progress info
                     foreach (LevelProgressionInfo _levelInfo in _stageInfo.m_LevelProgressionList)
                     {
-                        // if this is not the current level, clear the bones on any required levels for the level we completed
-                        if (_levelInfo.m_LevelName != Application.loadedLevelName)
+                        // if this level leads into the current level, clear the bones on it, as a required level for the level we completed
+                        if (_levelInfo.m_NextLevelName == Application.loadedLevelName)
                         {
                             if (PlayerPrefs.GetInt(_levelInfo.m_LevelName + "DogPile_Pref_BonePickups0") == 1)
                                 PlayerPrefs.SetInt(_levelInfo.m_LevelName + "DogPile_Pref_BonePickups0", 0);

@@ -68,16 +68,22 @@ namespace Tests
         }
 
         [Fact]
-        public void OnlyAWonRoundClearsTheBonesOfOtherLevels()
+        public void OnlyAWonRoundClearsTheBonesOfTheRequiredLevel()
         {
+            // the first level requires none, so winning it keeps the next level's bone
             Game.Start(Scenes.Level1);
+            PlayerPrefs.SetInt(Scenes.Level2 + "DogPile_Pref_BonePickups0", 1);
+            Messenger<bool>.Broadcast("roundend", true);
+            Assert.Equal(1, PlayerPrefs.GetInt(Scenes.Level2 + "DogPile_Pref_BonePickups0"));
+
+            Game.Start(Scenes.Level2);
             PlayerPrefs.SetInt(Scenes.Level1 + "DogPile_Pref_BonePickups0", 1);
             PlayerPrefs.SetInt(Scenes.Level2 + "DogPile_Pref_BonePickups0", 1);
             Messenger<bool>.Broadcast("roundend", false);
-            Assert.Equal(1, PlayerPrefs.GetInt(Scenes.Level2 + "DogPile_Pref_BonePickups0"));
-            Messenger<bool>.Broadcast("roundend", true);
-            Assert.Equal(0, PlayerPrefs.GetInt(Scenes.Level2 + "DogPile_Pref_BonePickups0"));
             Assert.Equal(1, PlayerPrefs.GetInt(Scenes.Level1 + "DogPile_Pref_BonePickups0"));
+            Messenger<bool>.Broadcast("roundend", true);
+            Assert.Equal(0, PlayerPrefs.GetInt(Scenes.Level1 + "DogPile_Pref_BonePickups0"));
+            Assert.Equal(1, PlayerPrefs.GetInt(Scenes.Level2 + "DogPile_Pref_BonePickups0"));
         }
 
         [Fact]
