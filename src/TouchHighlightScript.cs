@@ -11,6 +11,8 @@ public class TouchHighlightScript : MonoBehaviour
 	// If we are showing the tilt arrows
 	bool m_ShowTilt = false;
 	public Material m_TiltMaterial;
+	// The material the pulse shows, put back when the tilt ends
+	Material m_PulseMaterial;
 
 	// If this should be checking to show right now or not
 	bool m_Show = false;
@@ -76,11 +78,19 @@ public class TouchHighlightScript : MonoBehaviour
 			{
 				m_MeshRen.enabled = false;
 				
+				// Leave a tilt shown before, so the pulse runs with its own material
+				if(m_ShowTilt)
+				{
+					m_ShowTilt = false;
+					m_MeshRen.sharedMaterial = m_PulseMaterial;
+				}
+				
 				// If we should show the material we should
 				if(showTilt && m_TiltMaterial)
 				{
 					m_ShowTilt = true;
 					
+					m_PulseMaterial = m_MeshRen.sharedMaterial;
 					m_MeshRen.material = m_TiltMaterial;
 					m_MeshRen.enabled = true;
 				}

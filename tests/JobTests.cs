@@ -143,7 +143,20 @@ namespace Tests
             Assert.Equal("BallType1", ball.tag);
             Assert.True(ball.rigidbody.isKinematic);
             Host.Step();
-            Assert.True(ball.transform.GetChild(1).GetComponent<MeshRenderer>().enabled);
+            MeshRenderer mesh = ball.transform.GetChild(1).GetComponent<MeshRenderer>();
+            Assert.True(mesh.enabled);
+            // after a tilt is shown and hidden, the pulse runs again with its own material
+            TouchHighlightScript highlight = mesh.GetComponent<TouchHighlightScript>();
+            mesh.material = new Material("Pulse");
+            highlight.m_TiltMaterial = new Material("Tilt");
+            highlight.SetShow(false);
+            highlight.SetShow(true, true);
+            Assert.Equal("Tilt", mesh.material.name);
+            highlight.SetShow(false);
+            highlight.SetShow(true);
+            Host.Step();
+            Assert.True(mesh.enabled);
+            Assert.Equal("Pulse", mesh.material.name);
             Assert.True(ball.ReadyForLaunch());
             Assert.NotNull(Game.Obj("LaunchArrow(Clone)"));
 
