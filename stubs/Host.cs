@@ -136,6 +136,25 @@ namespace UnityEngine
                 return;
             b.m_Awoken = true;
             Call(b, "Awake");
+            // OnEnable follows Awake at once for an enabled behaviour
+            if (b.enabled && !b.m_Destroyed && go.activeInHierarchy)
+                Call(b, "OnEnable");
+        }
+
+        // the woken, enabled behaviours of an object that comes on or goes off, and of its active children
+        internal static void Switch(GameObject go, string message)
+        {
+            if (go.m_Prefab || go.m_Destroyed)
+                return;
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                Behaviour b = c as Behaviour;
+                if (b != null && b.m_Awoken && b.enabled && !c.m_Destroyed)
+                    Call(b, message);
+            }
+            foreach (Transform child in go.transform)
+                if (child.gameObject.m_Active)
+                    Switch(child.gameObject, message);
         }
 
         internal static void WakeHierarchy(GameObject go)

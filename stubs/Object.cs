@@ -75,10 +75,16 @@ namespace UnityEngine
             get { return m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        // objects built inactive are woken when they are activated
+        // objects built inactive are woken when they are activated; woken behaviours hear OnDisable
+        // when their object goes off and OnEnable when it comes back on
         public void SetActive(bool value)
         {
+            bool was = activeInHierarchy;
             m_Active = value;
+            if (was && !value)
+                Host.Switch(this, "OnDisable");
+            else if (!was && activeInHierarchy)
+                Host.Switch(this, "OnEnable");
             if (value)
                 Host.WakeHierarchy(this);
         }
@@ -149,7 +155,7 @@ namespace UnityEngine
         bool m_Enabled = true;
         [NonSerialized] internal bool m_Awoken, m_Started;
 
-        // turning a woken behaviour off calls its OnDisable
+        // turning a woken behaviour off calls its OnDisable, and on again its OnEnable
         public bool enabled
         {
             get { return m_Enabled; }
@@ -157,8 +163,8 @@ namespace UnityEngine
             {
                 bool was = m_Enabled;
                 m_Enabled = value;
-                if (was && !value && m_Awoken && !m_Destroyed && gameObject.activeInHierarchy)
-                    Host.Call(this, "OnDisable");
+                if (was != value && m_Awoken && !m_Destroyed && gameObject.activeInHierarchy)
+                    Host.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
     }
