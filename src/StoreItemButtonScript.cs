@@ -13,12 +13,15 @@ public class StoreItemButtonScript : MonoBehaviour {
 	void Start () {
 		gameObject.AddComponent( "ButtonClickScript" );
 		
-		Messenger.AddListener("storeitem changed", new Callback(OnStoreItemChanged)); 
-		
 		GameObject storeManager = GameObject.FindWithTag("StoreManager");
 		m_StoreManager = storeManager.GetComponent<StoreManagerScript>();
 		
 		UpdateStatus();
+	}
+	
+	// Listens while enabled, so a button turned off and on again still refreshes
+	void OnEnable() {
+		Messenger.AddListener("storeitem changed", new Callback(OnStoreItemChanged)); 
 	}
 	
 	void OnDisable() {

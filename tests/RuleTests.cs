@@ -204,6 +204,7 @@ namespace Tests
             Assert.Equal(StoreManagerScript.StoreItemEnum.Activated, State(Scenes.DogPack1));
             store.ClickStoreItem(Scenes.Sunglasses10);
             Assert.Equal(StoreManagerScript.StoreItemEnum.Available, State(Scenes.Sunglasses10));
+            Assert.Equal("ItemAvailable", Game.Obj(Scenes.Sunglasses10).guiTexture.texture.name);
 
             // too few bones: no confirm screen
             EncryptedPlayerPrefs.SetInt("DogPile_Pref_BoneTotal", 40);
