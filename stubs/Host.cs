@@ -137,8 +137,8 @@ namespace UnityEngine
             b.m_Awoken = true;
             Call(b, "Awake");
             // OnEnable follows Awake at once for an enabled behaviour
-            if (b.enabled && !b.m_Destroyed && go.activeInHierarchy)
-                Call(b, "OnEnable");
+            if (go.activeInHierarchy)
+                Tell(b, "OnEnable");
         }
 
         // the woken, enabled behaviours of an object that comes on or goes off, and of its active children
@@ -147,11 +147,7 @@ namespace UnityEngine
             if (go.m_Prefab || go.m_Destroyed)
                 return;
             foreach (Component c in go.m_Components.ToArray())
-            {
-                Behaviour b = c as Behaviour;
-                if (b != null && b.m_Awoken && b.enabled && !c.m_Destroyed)
-                    Call(b, message);
-            }
+                Tell(c, message);
             foreach (Transform child in go.transform)
                 if (child.gameObject.m_Active)
                     Switch(child.gameObject, message);
@@ -328,7 +324,7 @@ namespace UnityEngine
                 foreach (GameObject g in all)
                     if (g.activeInHierarchy)
                         foreach (Component c in g.m_Components.ToArray())
-                            Disable(c);
+                            Tell(c, "OnDisable");
                 foreach (GameObject g in all)
                 {
                     foreach (Component c in g.m_Components)
@@ -342,17 +338,18 @@ namespace UnityEngine
             else if (comp != null)
             {
                 if (comp.gameObject.activeInHierarchy)
-                    Disable(comp);
+                    Tell(comp, "OnDisable");
                 comp.gameObject.m_Components.Remove(comp);
             }
             obj.m_Destroyed = true;
         }
 
-        static void Disable(Component c)
+        // OnEnable or OnDisable reaches a woken, enabled behaviour only
+        static void Tell(Component c, string message)
         {
             Behaviour b = c as Behaviour;
             if (b != null && b.m_Awoken && b.enabled && !c.m_Destroyed)
-                Call(b, "OnDisable");
+                Call(b, message);
         }
 
         internal static void RequestLoad(string name)
