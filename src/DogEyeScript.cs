@@ -26,8 +26,8 @@ public class DogEyeScript : StoreItemAttachScript
 		if (m_MeshRen && m_MeshRen.enabled && ballParent.CanCollisionMatch())
 		{
 			m_ShowEyes = true;
-			// State 2 is Activated, so with the sunglasses item on, eyes show only while falling.
-			m_OnlyShowFalling = EncryptedPlayerPrefs.GetInt("DogPile_StoreItem_Sunglasses10") == 2;
+			// With the sunglasses item on, eyes show only while falling.
+			m_OnlyShowFalling = EncryptedPlayerPrefs.GetInt("DogPile_StoreItem_Sunglasses10") == (int)StoreManagerScript.StoreItemEnum.Activated;
 			// Only applies when the renderer starts enabled and the parent can match; otherwise
 			// the eyes keep their starting state.
 			m_MeshRen.enabled = m_ShowEyes && !m_OnlyShowFalling;
