@@ -103,7 +103,7 @@ public class MatchBallScript : MonoBehaviour
 	// Update the launch location, returns if available/can launch
 	public bool UpdateLaunch(Vector3 launchPos)
 	{
-		// See if we should release (cetechain actions make the ball lost touch control)
+		// See if we should release (certain actions make the ball lose touch control)
 		if(m_CanSwipe == false)
 		{
 			ReleaseSpawnedBall();
